@@ -1,0 +1,9 @@
+namespace NuiKinect.ViewModels
+{
+    /// <summary>
+    /// Declares no members; it has only PropertyChanged support from ViewModelBase.
+    /// </summary>
+    public class GoogleEarthViewModel : ViewModelBase
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace NuiKinect.ViewModels
+{
+  /// <summary>
+  /// An empty model that adds nothing to ViewModelBase.
+  /// </summary>
+  public class GoogleEarthViewModel: ViewModelBase
+  {
+    public GoogleEarthViewModel()
+    {
+    }
+  }
+}
