@@ -166,7 +166,7 @@ namespace NuiKinect.ViewModels
 
         /// <summary>
         /// Index into the mode table of SwitchInteractionMode. Starting at 6 means the first switch
-        /// lands on mode 7, since (6 + 1) % 10 = 7.
+        /// lands on mode 7, since (6 + 1) % 11 = 7.
         /// </summary>
         private static int interactionState = 6;
         /// <summary>
@@ -1538,8 +1538,8 @@ namespace NuiKinect.ViewModels
             // Makes the next controller event restore the default view for the new mode.
             resetBingMap = true;
 
-            // Steps to the next row and wraps after 9, so 9 becomes 0.
-            interactionState = (interactionState + 1) % 10;
+            // Steps to the next row and wraps after 10, so 10 becomes 0.
+            interactionState = (interactionState + 1) % 11;
             switch (interactionState)
             {
 

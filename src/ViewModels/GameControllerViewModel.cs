@@ -175,13 +175,13 @@ namespace NuiKinect.ViewModels
                          + "Esc " + this.PressEsc;
 
           // Each key is sent every update with its current flag, so it is released as soon as the
-          // pose ends. TurnLeft drives Up, GoForward drives Down and GoBack drives Left.
+          // pose ends.
           KeyboardInjection.Send(KeyboardInputSequence.Enter, this.PressEnter);
           KeyboardInjection.Send(KeyboardInputSequence.Escape, this.PressEsc);
-          KeyboardInjection.Send(KeyboardInputSequence.Up, this.TurnLeft);
+          KeyboardInjection.Send(KeyboardInputSequence.Left, this.TurnLeft);
           KeyboardInjection.Send(KeyboardInputSequence.Right, this.TurnRight);
-          KeyboardInjection.Send(KeyboardInputSequence.Down, this.GoForward);
-          KeyboardInjection.Send(KeyboardInputSequence.Left, this.GoBack);
+          KeyboardInjection.Send(KeyboardInputSequence.Up, this.GoForward);
+          KeyboardInjection.Send(KeyboardInputSequence.Down, this.GoBack);
 
           // Only InContact presses A. Every other state releases it.
           switch (this.LeftHandVolumeInteractionState)

@@ -3,7 +3,7 @@ namespace NuiKinect.ViewModels
     /// <summary>
     /// Declares no members; it has only PropertyChanged support from ViewModelBase.
     /// </summary>
-    public class GoogleEarthViewModel : ViewModelBase
+    public partial class GoogleEarthViewModel : ViewModelBase
     {
     }
 }

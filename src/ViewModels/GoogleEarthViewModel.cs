@@ -3,7 +3,7 @@ namespace NuiKinect.ViewModels
   /// <summary>
   /// An empty model that adds nothing to ViewModelBase.
   /// </summary>
-  public class GoogleEarthViewModel: ViewModelBase
+  public partial class GoogleEarthViewModel: ViewModelBase
   {
     public GoogleEarthViewModel()
     {
