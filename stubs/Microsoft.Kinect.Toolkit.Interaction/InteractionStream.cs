@@ -4,8 +4,7 @@
 // with one UserInfo for each tracked skeleton, whose left and right hand pointers follow this rule:
 // - X and Y place the hand in a square 0.6 m wide centred on its own shoulder: X runs from 0 to 1
 //   as skeleton X grows (toward the user's right), Y from 0 above the shoulder to 1 below it.
-// - A pointer is tracked while its hand joint is tracked, and active while it is tracked and the
-//   hand is higher than its elbow.
+// - A pointer is active while its hand joint is tracked and the hand is higher than its elbow.
 // - Of the active hands the one nearer the sensor is primary for the user (the right one on a tie).
 // - No grips are detected: every HandEventType is None. The client is not asked about any point.
 namespace Microsoft.Kinect.Toolkit.Interaction
@@ -45,8 +44,6 @@ namespace Microsoft.Kinect.Toolkit.Interaction
 
         public InteractionHandEventType HandEventType { get; internal set; }
 
-        public bool IsTracked { get; internal set; }
-
         public bool IsActive { get; internal set; }
 
         public bool IsPrimaryForUser { get; internal set; }
@@ -69,13 +66,10 @@ namespace Microsoft.Kinect.Toolkit.Interaction
 
         private readonly UserInfo[] userInfos;
 
-        internal InteractionFrame(UserInfo[] userInfos, long timestamp)
+        internal InteractionFrame(UserInfo[] userInfos)
         {
             this.userInfos = userInfos;
-            this.Timestamp = timestamp;
         }
-
-        public long Timestamp { get; private set; }
 
         /// <summary>
         /// Fills the array with this frame's users and clears the rest of it.
@@ -132,7 +126,7 @@ namespace Microsoft.Kinect.Toolkit.Interaction
             var interactionFrameReady = this.InteractionFrameReady;
             if (interactionFrameReady != null)
             {
-                interactionFrameReady(this, new InteractionFrameReadyEventArgs(new InteractionFrame(users, timestamp)));
+                interactionFrameReady(this, new InteractionFrameReadyEventArgs(new InteractionFrame(users)));
             }
         }
 
@@ -160,7 +154,6 @@ namespace Microsoft.Kinect.Toolkit.Interaction
             {
                 HandType = handType,
                 HandEventType = InteractionHandEventType.None,
-                IsTracked = tracked,
                 IsActive = tracked && handJoint.Position.Y > skeleton.Joints[elbow].Position.Y,
                 X = 0.5 + ((handJoint.Position.X - shoulderPosition.X) / ZoneWidth),
                 Y = 0.5 + ((shoulderPosition.Y - handJoint.Position.Y) / ZoneWidth)

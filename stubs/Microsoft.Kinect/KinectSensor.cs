@@ -19,6 +19,7 @@ namespace Microsoft.Kinect
         private static readonly ReadOnlyCollection<KinectSensor> Sensors =
             new ReadOnlyCollection<KinectSensor>(new[] { new KinectSensor { Status = KinectStatus.Connected } });
 
+        private bool running;
         private long timestamp;
 
         private KinectSensor()
@@ -38,15 +39,13 @@ namespace Microsoft.Kinect
 
         public KinectStatus Status { get; private set; }
 
-        public bool IsRunning { get; private set; }
-
         public SkeletonStream SkeletonStream { get; private set; }
 
         public DepthImageStream DepthStream { get; private set; }
 
         public void Start()
         {
-            this.IsRunning = true;
+            this.running = true;
         }
 
         /// <summary>
@@ -63,7 +62,7 @@ namespace Microsoft.Kinect
         /// </summary>
         public void See(params Skeleton[] skeletons)
         {
-            if (!this.IsRunning)
+            if (!this.running)
             {
                 return;
             }
