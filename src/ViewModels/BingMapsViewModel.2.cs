@@ -992,8 +992,8 @@ namespace NuiKinect.ViewModels
 
             // The next Kinect frame restores the start view for the new mode.
             resetBingMap = true;
-            // Wraps after 7 back to 0.
-            interactionState = (interactionState + 1) % 8;
+            // Wraps after 6 back to 0.
+            interactionState = (interactionState + 1) % 7;
             // Modes by step: 0 drag pan and two-hand zoom, 1 scrolling pan, 2 drag with rotation,
             // 3 scrolling with rotation, 4 navigation panel zoom, 5 push zoom, 6 circle zoom.
             switch (interactionState)

@@ -1443,9 +1443,7 @@ namespace NuiKinect.ViewModels
                     this.ColorRight = "White";
                 }
 
-                // In these modes only the primary hand's cursor is outlined. The return also skips
-                // the mode-cycle check at the end, so raising the right hand does not change modes
-                // while one of these modes is active.
+                // In these modes only the primary hand's cursor is outlined.
                 if (currentZoomInteraction == HandZoomInteractionType.Pushing || currentPanInteraction == HandPanInteractionType.MouseKeyboard || currentZoomInteraction == HandZoomInteractionType.MouseKeyboard || currentRotationInteraction == HandRotationInteractionType.MouseKeyboard)
                 {
 
@@ -1458,7 +1456,6 @@ namespace NuiKinect.ViewModels
                     {
                         this.ColorLeft = "Transparent";
                     }
-                    return;
                 }
                 else if (currentPanInteraction == HandPanInteractionType.InteractionVolume ||
                     currentZoomInteraction == HandZoomInteractionType.InteractionVolume ||
