@@ -79,7 +79,7 @@ namespace NuiKinect.ViewModels
             get { return ellipseRadius; }
             set
             {
-                ellipseRadius = (int)value;
+                ellipseRadius = value;
                 OnPropertyChanged("EllipseRadius");
             }
         }
@@ -114,7 +114,7 @@ namespace NuiKinect.ViewModels
             get { return leftHandX - (EllipseRadius / 2); }
             set
             {
-                leftHandX = (double)value;
+                leftHandX = value;
                 OnPropertyChanged("LeftHandX");
             }
         }
@@ -125,7 +125,7 @@ namespace NuiKinect.ViewModels
             get { return leftHandY - (EllipseRadius / 2); }
             set
             {
-                leftHandY = (double)value;
+                leftHandY = value;
                 OnPropertyChanged("LeftHandY");
             }
         }
@@ -148,7 +148,7 @@ namespace NuiKinect.ViewModels
             get { return rightHandX - (EllipseRadius / 2); }
             set
             {
-                rightHandX = (double)value;
+                rightHandX = value;
                 OnPropertyChanged("RightHandX");
             }
         }
@@ -159,7 +159,7 @@ namespace NuiKinect.ViewModels
             get { return rightHandY - (EllipseRadius / 2); }
             set
             {
-                rightHandY = (double)value;
+                rightHandY = value;
                 OnPropertyChanged("RightHandY");
             }
         }
@@ -181,7 +181,7 @@ namespace NuiKinect.ViewModels
             get { return sensorChooser; }
             set
             {
-                sensorChooser = (KinectSensorChooser)value;
+                sensorChooser = value;
                 OnPropertyChanged("SensorChooser");
             }
         }
@@ -192,7 +192,7 @@ namespace NuiKinect.ViewModels
             get { return sensor; }
             set
             {
-                sensor = (KinectSensor)value;
+                sensor = value;
                 OnPropertyChanged("Sensor");
             }
         }
@@ -203,7 +203,7 @@ namespace NuiKinect.ViewModels
             get { return sensorManager; }
             set
             {
-                sensorManager = (KinectSensorManager)value;
+                sensorManager = value;
                 OnPropertyChanged("SensorManager");
             }
         }
@@ -214,7 +214,7 @@ namespace NuiKinect.ViewModels
             get { return leftElbowJointX; }
             set
             {
-                leftElbowJointX = (double)value;
+                leftElbowJointX = value;
                 OnPropertyChanged("LeftElbowJointX");
             }
         }
@@ -225,7 +225,7 @@ namespace NuiKinect.ViewModels
             get { return leftElbowJointY; }
             set
             {
-                leftElbowJointY = (double)value;
+                leftElbowJointY = value;
                 OnPropertyChanged("LeftElbowJointY");
             }
         }
@@ -236,7 +236,7 @@ namespace NuiKinect.ViewModels
             get { return rightElbowJointX; }
             set
             {
-                rightElbowJointX = (double)value;
+                rightElbowJointX = value;
                 OnPropertyChanged("RightElbowJointX");
             }
         }
@@ -247,7 +247,7 @@ namespace NuiKinect.ViewModels
             get { return rightElbowJointY; }
             set
             {
-                rightElbowJointY = (double)value;
+                rightElbowJointY = value;
                 OnPropertyChanged("RightElbowJointY");
             }
         }
@@ -258,7 +258,7 @@ namespace NuiKinect.ViewModels
             get { return leftHandJointX; }
             set
             {
-                leftHandJointX = (double)value;
+                leftHandJointX = value;
                 OnPropertyChanged("LeftHandJointX");
             }
         }
@@ -269,7 +269,7 @@ namespace NuiKinect.ViewModels
             get { return leftHandJointY; }
             set
             {
-                leftHandJointY = (double)value;
+                leftHandJointY = value;
                 OnPropertyChanged("LeftHandJointY");
             }
         }
@@ -280,7 +280,7 @@ namespace NuiKinect.ViewModels
             get { return leftHandJointZ; }
             set
             {
-                leftHandJointZ = (double)value;
+                leftHandJointZ = value;
                 OnPropertyChanged("LeftHandJointZ");
             }
         }
@@ -291,7 +291,7 @@ namespace NuiKinect.ViewModels
             get { return rightHandJointX; }
             set
             {
-                rightHandJointX = (double)value;
+                rightHandJointX = value;
                 OnPropertyChanged("RightHandJointX");
             }
         }
@@ -302,7 +302,7 @@ namespace NuiKinect.ViewModels
             get { return rightHandJointY; }
             set
             {
-                rightHandJointY = (double)value;
+                rightHandJointY = value;
                 OnPropertyChanged("RightHandJointY");
             }
         }
@@ -313,7 +313,7 @@ namespace NuiKinect.ViewModels
             get { return rightHandJointZ; }
             set
             {
-                rightHandJointZ = (double)value;
+                rightHandJointZ = value;
                 OnPropertyChanged("RightHandJointZ");
             }
         }
@@ -339,7 +339,7 @@ namespace NuiKinect.ViewModels
             get { return bingMap; }
             set
             {
-                bingMap = (BingMapsModel)value;
+                bingMap = value;
                 OnPropertyChanged("BingMap");
             }
         } 
@@ -353,7 +353,7 @@ namespace NuiKinect.ViewModels
             get { return bingMap.mapCenter; }
             set
             {
-                bingMap.mapCenter = (Location)value;
+                bingMap.mapCenter = value;
                 OnPropertyChanged("MapCenter");
             }
         }
@@ -363,7 +363,7 @@ namespace NuiKinect.ViewModels
             get { return bingMap.mapZoomLevel; }
             set
             {
-                bingMap.mapZoomLevel = (double)value;
+                bingMap.mapZoomLevel = value;
                 OnPropertyChanged("MapZoomLevel");
             }
         }
@@ -373,7 +373,7 @@ namespace NuiKinect.ViewModels
             get { return bingMap.mapHeading; }
             set
             {
-                bingMap.mapHeading = (double)value;
+                bingMap.mapHeading = value;
                 OnPropertyChanged("MapHeading");
             }
         }
@@ -384,7 +384,7 @@ namespace NuiKinect.ViewModels
             get { return distanceMessage; }
             set
             {
-                distanceMessage = (string)value;
+                distanceMessage = value;
                 OnPropertyChanged("DistanceMessage");
             }
         }
@@ -395,7 +395,7 @@ namespace NuiKinect.ViewModels
             get { return messageForUser; }
             set
             {
-                messageForUser = (string)value;
+                messageForUser = value;
                 OnPropertyChanged("MessageForUser");
             }
         }
@@ -407,7 +407,7 @@ namespace NuiKinect.ViewModels
             get { return messageForUserColor; }
             set
             {
-                messageForUserColor = (string)value;
+                messageForUserColor = value;
                 OnPropertyChanged("MessageForUserColor");
             }
         }

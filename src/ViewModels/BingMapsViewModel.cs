@@ -717,8 +717,7 @@ namespace NuiKinect.ViewModels
             }
 
 
-            FullBodyPanInteractionType currentFullBodyPan = currentFullBodyPanInteraction;
-            switch (currentFullBodyPan)
+            switch (currentFullBodyPanInteraction)
             {
                 case FullBodyPanInteractionType.None:
 
@@ -870,7 +869,6 @@ namespace NuiKinect.ViewModels
                                 }
 
 
-                                double tmpDeltaZoomLevel = handYDelta;
                                 Location tmpMapCenterLoc = this.MapCenter;
                                 this.MapCenter = midleLocation;
                                 // The sign depends on whether the moving hand had a greater
@@ -880,11 +878,11 @@ namespace NuiKinect.ViewModels
                                 // direction.
                                 if (handJointXPrevious > elbowJointXPrevious)
                                 {
-                                    this.MapZoomLevel = this.MapZoomLevel + tmpDeltaZoomLevel / 400;
+                                    this.MapZoomLevel = this.MapZoomLevel + handYDelta / 400;
                                 }
                                 else
                                 {
-                                    this.MapZoomLevel = this.MapZoomLevel - tmpDeltaZoomLevel / 400;
+                                    this.MapZoomLevel = this.MapZoomLevel - handYDelta / 400;
                                 }
                                 this.MapCenter = tmpMapCenterLoc;
 
@@ -943,11 +941,10 @@ namespace NuiKinect.ViewModels
                                     midleLocation = locOldLeftHand;
                                 }
 
-                                double tmpDeltaZoomLevel = handDeltaY;
                                 Location tmpMapCenterLoc = this.MapCenter;
                                 this.MapCenter = midleLocation;
 
-                                this.MapZoomLevel = this.MapZoomLevel + tmpDeltaZoomLevel / 50;
+                                this.MapZoomLevel = this.MapZoomLevel + handDeltaY / 50;
 
                                 this.MapCenter = tmpMapCenterLoc;
 
@@ -1696,7 +1693,7 @@ namespace NuiKinect.ViewModels
                 "Y " + jointPoint.Y.ToString("N2") + " " +
                 "Z " + jointPoint.Z.ToString("N2");
 
-            return new String(result.ToCharArray());
+            return result;
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace NuiKinect.ViewModels
       }
     }
 
-    private GameControllerViewModel.SpecificGameInteractionType currentSpecificGameInteractionType = GameControllerViewModel.SpecificGameInteractionType.SplitSecond;
+    private SpecificGameInteractionType currentSpecificGameInteractionType = SpecificGameInteractionType.SplitSecond;
 
     private enum GameInteractionType
     {
@@ -55,9 +55,7 @@ namespace NuiKinect.ViewModels
 
     private static string JointToString(SkeletonPoint jointPoint)
     {
-      return new string(
-        ("X " + jointPoint.X.ToString("N" + 2) + " Y " + jointPoint.Y.ToString("N" + 2) + " Z " + jointPoint.Z.ToString("N" + 2))
-          .ToCharArray());
+      return "X " + jointPoint.X.ToString("N2") + " Y " + jointPoint.Y.ToString("N2") + " Z " + jointPoint.Z.ToString("N2");
     }
 
     /// <summary>
@@ -144,7 +142,7 @@ namespace NuiKinect.ViewModels
       // nothing.
       switch (this.currentSpecificGameInteractionType)
       {
-        case GameControllerViewModel.SpecificGameInteractionType.SplitSecond:
+        case SpecificGameInteractionType.SplitSecond:
           // A hand counts as raised when it is more than 0.1 above the head.
           this.PressEnter = rightHandJoint.Position.Y - headJoint.Position.Y > 0.1;
           this.PressEsc = leftHandJoint.Position.Y - headJoint.Position.Y > 0.1;
@@ -161,12 +159,12 @@ namespace NuiKinect.ViewModels
           this.LeftHandVolumeInteractionState = GetHandInteractionState(leftHandJoint.Position, leftShoulderJoint.Position, rightShoulderJoint.Position, leftHandJoint);
           this.RightHandVolumeInteractionState = GetHandInteractionState(rightHandJoint.Position, leftShoulderJoint.Position, rightShoulderJoint.Position, rightHandJoint);
 
-          DebugMessage = "Left Hand Y " + leftHandJoint.Position.Y.ToString("N" + 2) + "\n"
-                         + "Right Hand Y " + rightHandJoint.Position.Y.ToString("N" + 2) + "\n"
+          DebugMessage = "Left Hand Y " + leftHandJoint.Position.Y.ToString("N2") + "\n"
+                         + "Right Hand Y " + rightHandJoint.Position.Y.ToString("N2") + "\n"
                          + "Turn Left " + this.TurnLeft + "\n"
                          + "Turn Right " + this.TurnRight + "\n"
-                         + "Left Knee Z " + leftShoulderJoint.Position.Z.ToString("N" + 2) + "\n"
-                         + "Right Knee Z " + rightKnee.Position.Z.ToString("N" + 2) + "\n"
+                         + "Left Knee Z " + leftShoulderJoint.Position.Z.ToString("N2") + "\n"
+                         + "Right Knee Z " + rightKnee.Position.Z.ToString("N2") + "\n"
                          + "Go Forward " + this.GoForward + "\n"
                          + "Go Back " + this.GoBack + "\n"
                          + "Left Hand State " + this.LeftHandVolumeInteractionState + "\n"
@@ -225,7 +223,7 @@ namespace NuiKinect.ViewModels
 
           break;
 
-        case GameControllerViewModel.SpecificGameInteractionType.MortalKombatKomleteEdition:
+        case SpecificGameInteractionType.MortalKombatKomleteEdition:
           break;
       }
     }
