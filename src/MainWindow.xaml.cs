@@ -41,7 +41,7 @@ namespace NuiKinect
 		/// <summary>
 		/// Click handler of the KinectCircleButton.
 		/// </summary>
-		private void OnS(object sender, RoutedEventArgs e)
+		private void OnSwitchModeClick(object sender, RoutedEventArgs e)
 		{
 			BingMapsViewModel.SwitchInteractionMode();
 		}

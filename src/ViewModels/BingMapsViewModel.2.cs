@@ -460,7 +460,7 @@ namespace NuiKinect.ViewModels
             double oldSecondHandYPoint = RightHandY;
 
             //get new hands postion from the kinect  
-            Point[] updatedHands = kinectController.GetHandsPostion();
+            Point[] updatedHands = kinectController.GetHandsPosition();
             // The old screen points are read above before being overwritten here. Old and new both
             // pass through the getters' offset, so their differences are unaffected.
             LeftHandX = updatedHands[0].X;

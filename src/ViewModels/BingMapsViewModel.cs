@@ -91,9 +91,9 @@ namespace NuiKinect.ViewModels
         private KinectController kinectController;
 
         //true - Multitouch service will be activated, otherwise - not
-        private bool activateMultitouchleInjectionService = false;
+        private bool activateMultitouchInjectionService = false;
         /// <summary>
-        /// Created only when activateMultitouchleInjectionService is true at construction;
+        /// Created only when activateMultitouchInjectionService is true at construction;
         /// ItIsTimeForTouchInjection uses it directly.
         /// </summary>
         private TouchInjectionService touchInjectionService;
@@ -570,7 +570,7 @@ namespace NuiKinect.ViewModels
             // Touch injection runs from a DispatcherTimer every 10 ms on the dispatcher thread,
             // independently of the Kinect events. It is only set up when the flag is true at
             // construction.
-            if (activateMultitouchleInjectionService)
+            if (activateMultitouchInjectionService)
             {
                 touchInjectionService = new TouchInjectionService();
                 DispatcherTimer dispatcherTimer = new DispatcherTimer();
@@ -597,15 +597,14 @@ namespace NuiKinect.ViewModels
             }
 
             Skeleton newSkeleton = kinectController.PrimarySkeleton;
-            // Despite its name, newSkeletonJoints holds the stored field. The local
-            // primarySkeletonJoints below shadows that field and holds the joints of the new
-            // skeleton.
-            JointCollection newSkeletonJoints = this.primarySkeletonJoints;
+            // The local primarySkeletonJoints shadows the field of that name and holds the joints
+            // of the new skeleton.
+            JointCollection storedSkeletonJoints = this.primarySkeletonJoints;
             JointCollection primarySkeletonJoints = newSkeleton.Joints;
 
             // First pass: there are no previous values to compare with, so only the marker is
             // stored and nothing moves.
-            if( newSkeletonJoints == null )
+            if( storedSkeletonJoints == null )
             {
                 this.primarySkeletonJoints = primarySkeletonJoints;
                 return;
@@ -617,15 +616,15 @@ namespace NuiKinect.ViewModels
 
             // Read through the getters, so these previous positions carry the half-radius offset
             // of the previous pass. The current points in the gesture block are read the same way.
-            double leftHandCurrentX = this.LeftHandX;
-            double leftHandCurrentY = this.LeftHandY;
-            double rightHandCurrentX = this.RightHandX;
-            double rightHandCurrentY = this.RightHandY;
+            double leftHandPreviousX = this.LeftHandX;
+            double leftHandPreviousY = this.LeftHandY;
+            double rightHandPreviousX = this.RightHandX;
+            double rightHandPreviousY = this.RightHandY;
 
 
 
             // Index 0 is the left hand and index 1 the right hand, in display coordinates.
-            Point[] hands = kinectController.GetHandsPostion();
+            Point[] hands = kinectController.GetHandsPosition();
             this.LeftHandX = hands[0].X;
             this.LeftHandY = hands[0].Y;
             this.RightHandX = hands[1].X;
@@ -773,8 +772,8 @@ namespace NuiKinect.ViewModels
 
                 // Old and current points use the same offset cursor coordinates. Converting both
                 // to map locations lets the pan and pivot code work in latitude and longitude.
-                Point oldPointLeftHand = new Point(leftHandCurrentX, leftHandCurrentY);
-                Point oldPointRightHand = new Point(rightHandCurrentX, rightHandCurrentY);
+                Point oldPointLeftHand = new Point(leftHandPreviousX, leftHandPreviousY);
+                Point oldPointRightHand = new Point(rightHandPreviousX, rightHandPreviousY);
 
                 Point currentPointLeftHand = new Point(LeftHandX, LeftHandY);
                 Point currentPointRightHand = new Point(RightHandX, RightHandY);
@@ -842,35 +841,35 @@ namespace NuiKinect.ViewModels
                             if (kinectController.IsLeftHandActive && kinectController.IsRightHandActive)
                             {
                                 double handYDelta;
-                                Point midlePoint;
+                                Point pivotPoint;
                                 double handJointXPrevious;
                                 double elbowJointXPrevious;
-                                Location midleLocation;
+                                Location pivotLocation;
 
                                 if (kinectController.IsRightHandPrimaryForUser)
                                 {
-                                    handYDelta = this.LeftHandY - leftHandCurrentY;
-                                    midlePoint = new Point(rightHandCurrentX, rightHandCurrentY);
+                                    handYDelta = this.LeftHandY - leftHandPreviousY;
+                                    pivotPoint = new Point(rightHandPreviousX, rightHandPreviousY);
 
                                     handJointXPrevious = leftHandJointXPrev;
                                     elbowJointXPrevious = leftElbowJointXPrev;
 
-                                    midleLocation = locOldRightHand;
+                                    pivotLocation = locOldRightHand;
                                 }
                                 else
                                 {
-                                    handYDelta = this.RightHandY - rightHandCurrentY;
-                                    midlePoint = new Point(leftHandCurrentX, leftHandCurrentY);
+                                    handYDelta = this.RightHandY - rightHandPreviousY;
+                                    pivotPoint = new Point(leftHandPreviousX, leftHandPreviousY);
 
                                     handJointXPrevious = rightHandJointXPrev;
                                     elbowJointXPrevious = rightElbowJointXPrev;
 
-                                    midleLocation = locOldLeftHand;
+                                    pivotLocation = locOldLeftHand;
                                 }
 
 
                                 Location tmpMapCenterLoc = this.MapCenter;
-                                this.MapCenter = midleLocation;
+                                this.MapCenter = pivotLocation;
                                 // The sign depends on whether the moving hand had a greater
                                 // skeleton X than its elbow on the previous pass. Moving down on
                                 // one side of the elbow zooms one way and on the other side the
@@ -903,9 +902,9 @@ namespace NuiKinect.ViewModels
                                     // 0.02 higher. This relies on refBingMap already showing the
                                     // new zoom, and it is skipped on a pass where the zoom was
                                     // clamped.
-                                    Location loc1 = refBingMap.ViewportPointToLocation(midlePoint);
-                                    double latitudeDelta = loc1.Latitude - midleLocation.Latitude;
-                                    double longitudeDelta = loc1.Longitude - midleLocation.Longitude;
+                                    Location loc1 = refBingMap.ViewportPointToLocation(pivotPoint);
+                                    double latitudeDelta = loc1.Latitude - pivotLocation.Latitude;
+                                    double longitudeDelta = loc1.Longitude - pivotLocation.Longitude;
 
                                     tmpMapCenterLoc.Latitude = tmpMapCenterLoc.Latitude - latitudeDelta;
                                     tmpMapCenterLoc.Longitude = tmpMapCenterLoc.Longitude - longitudeDelta;
@@ -925,24 +924,24 @@ namespace NuiKinect.ViewModels
                             if (kinectController.IsLeftHandActive && kinectController.IsRightHandActive)
                             {
                                 double handDeltaY;
-                                Point midlePoint;
-                                Location midleLocation;
+                                Point pivotPoint;
+                                Location pivotLocation;
 
                                 if (kinectController.IsRightHandPrimaryForUser)
                                 {
-                                    handDeltaY = this.LeftHandY - leftHandCurrentY;
-                                    midlePoint = new Point(rightHandCurrentX, rightHandCurrentY);
-                                    midleLocation = locOldRightHand;
+                                    handDeltaY = this.LeftHandY - leftHandPreviousY;
+                                    pivotPoint = new Point(rightHandPreviousX, rightHandPreviousY);
+                                    pivotLocation = locOldRightHand;
                                 }
                                 else
                                 {
-                                    handDeltaY = this.RightHandY - rightHandCurrentY;
-                                    midlePoint = new Point(leftHandCurrentX, leftHandCurrentY);
-                                    midleLocation = locOldLeftHand;
+                                    handDeltaY = this.RightHandY - rightHandPreviousY;
+                                    pivotPoint = new Point(leftHandPreviousX, leftHandPreviousY);
+                                    pivotLocation = locOldLeftHand;
                                 }
 
                                 Location tmpMapCenterLoc = this.MapCenter;
-                                this.MapCenter = midleLocation;
+                                this.MapCenter = pivotLocation;
 
                                 this.MapZoomLevel = this.MapZoomLevel + handDeltaY / 50;
 
@@ -959,9 +958,9 @@ namespace NuiKinect.ViewModels
                                 else
                                 {
                                     // Same pivot correction as in CircleXy.
-                                    Location loc1 = refBingMap.ViewportPointToLocation(midlePoint);
-                                    double latitudeDelta = loc1.Latitude - midleLocation.Latitude;
-                                    double longitudeDelta = loc1.Longitude - midleLocation.Longitude;
+                                    Location loc1 = refBingMap.ViewportPointToLocation(pivotPoint);
+                                    double latitudeDelta = loc1.Latitude - pivotLocation.Latitude;
+                                    double longitudeDelta = loc1.Longitude - pivotLocation.Longitude;
                                     tmpMapCenterLoc.Latitude = tmpMapCenterLoc.Latitude - latitudeDelta;
                                     tmpMapCenterLoc.Longitude = tmpMapCenterLoc.Longitude - longitudeDelta;
 
@@ -981,7 +980,7 @@ namespace NuiKinect.ViewModels
                             {
                                 double handZCurrent;
                                 double handZPrevious;
-                                Boolean primaryHandGrip;
+                                Boolean otherHandGrip;
                                 double pinX;
                                 double pinY;
                                 Location locationPoint;
@@ -990,20 +989,18 @@ namespace NuiKinect.ViewModels
                                 {
                                     handZCurrent = LeftHandJointZ;
                                     handZPrevious = leftHandJointZPrev;
-                                    // Despite its name, primaryHandGrip holds the grip state of
-                                    // the other, non-primary hand.
-                                    primaryHandGrip = IsLeftHandGrip;
-                                    pinX = rightHandCurrentX;
-                                    pinY = rightHandCurrentY;
+                                    otherHandGrip = IsLeftHandGrip;
+                                    pinX = rightHandPreviousX;
+                                    pinY = rightHandPreviousY;
                                     locationPoint = locOldRightHand;
                                 }
                                 else
                                 {
                                     handZCurrent = RightHandJointZ;
                                     handZPrevious = rightHandJointZPrev;
-                                    primaryHandGrip = IsRightHandGrip;
-                                    pinX = leftHandCurrentX;
-                                    pinY = leftHandCurrentY;
+                                    otherHandGrip = IsRightHandGrip;
+                                    pinX = leftHandPreviousX;
+                                    pinY = leftHandPreviousY;
                                     locationPoint = locOldLeftHand;
                                 }
 
@@ -1016,8 +1013,8 @@ namespace NuiKinect.ViewModels
                                 // is the Z difference times 10, so 0.05 gives half a level. The
                                 // other combinations do nothing, so the hand can be brought back
                                 // without undoing the zoom.
-                                if ((primaryHandGrip == true && deltaZ > 0.0)
-                                    || (primaryHandGrip == false && deltaZ < 0.0))
+                                if ((otherHandGrip == true && deltaZ > 0.0)
+                                    || (otherHandGrip == false && deltaZ < 0.0))
                                 {
                                     this.MapZoomLevel = this.MapZoomLevel + deltaZ * 10;
                                 }
@@ -1142,12 +1139,12 @@ namespace NuiKinect.ViewModels
                                 if (kinectController.IsRightHandPrimaryForUser || kinectController.IsLeftHandPrimaryForUser)
                                 {
                                     double handY = this.LeftHandY;
-                                    double lastHandY = leftHandCurrentY;
+                                    double lastHandY = leftHandPreviousY;
                                     double deltaHandY = handY - lastHandY;
                                     this.MapHeading = this.MapHeading - (deltaHandY / 5);
 
                                     handY = this.RightHandY;
-                                    lastHandY = rightHandCurrentY;
+                                    lastHandY = rightHandPreviousY;
                                     deltaHandY = handY - lastHandY;
                                     this.MapHeading = this.MapHeading + (deltaHandY / 5);
                                 }
@@ -1164,12 +1161,12 @@ namespace NuiKinect.ViewModels
                                 if (kinectController.IsRightHandPrimaryForUser || kinectController.IsLeftHandPrimaryForUser)
                                 {
                                     double handY = this.LeftHandY;
-                                    double lastHandY = leftHandCurrentY;
+                                    double lastHandY = leftHandPreviousY;
                                     double deltaHandY = handY - lastHandY;
                                     this.MapHeading = this.MapHeading - (deltaHandY / 5);
 
                                     handY = this.RightHandY;
-                                    lastHandY = rightHandCurrentY;
+                                    lastHandY = rightHandPreviousY;
                                     deltaHandY = handY - lastHandY;
                                     this.MapHeading = this.MapHeading + (deltaHandY / 5);
                                 }
@@ -1701,11 +1698,11 @@ namespace NuiKinect.ViewModels
         /// it runs from 0.2 below the left joint to 0.2 above the right one. With joints at X -0.2
         /// and 0.2, hand X must lie between -0.4 and 0.4.
         /// </summary>
-        private static Boolean JointIsInside(SkeletonPoint hand, SkeletonPoint lefJoint, SkeletonPoint rightJoint)
+        private static Boolean JointIsInside(SkeletonPoint hand, SkeletonPoint leftJoint, SkeletonPoint rightJoint)
         {
-            return (((hand.X - lefJoint.X) > -0.20f) &&
+            return (((hand.X - leftJoint.X) > -0.20f) &&
                     ((hand.X - rightJoint.X) < 0.20f) &&
-                    (hand.Y > lefJoint.Y - 0.20f) &&
+                    (hand.Y > leftJoint.Y - 0.20f) &&
                     (hand.Y < rightJoint.Y + 0.20f));
         }
 
@@ -1717,18 +1714,18 @@ namespace NuiKinect.ViewModels
         /// with Z of 0 or less is None.
         /// </summary>
         private static HandInteractionState GetHandInteractionState(SkeletonPoint hand, 
-            SkeletonPoint lefJoint, 
+            SkeletonPoint leftJoint, 
             SkeletonPoint rightJoint, Joint joint)
         {
             // The smaller Z is the shoulder nearer the sensor, so a turned body is measured from
             // its front shoulder.
-            SkeletonPoint shoulder = (lefJoint.Z < rightJoint.Z) ? lefJoint : rightJoint;
+            SkeletonPoint shoulder = (leftJoint.Z < rightJoint.Z) ? leftJoint : rightJoint;
 
 
             HandInteractionState state = HandInteractionState.None;
 
             if (
-                (!JointIsInside(hand, lefJoint, rightJoint)) ||
+                (!JointIsInside(hand, leftJoint, rightJoint)) ||
                 (joint.TrackingState != JointTrackingState.Tracked) 
                 )
             {

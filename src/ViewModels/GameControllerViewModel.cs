@@ -63,41 +63,41 @@ namespace NuiKinect.ViewModels
     /// above the right joint. Because the bounds come from two different joints, a tilted pair of
     /// shoulders tilts the box.
     /// </summary>
-    private static bool JointIsInside(SkeletonPoint hand, SkeletonPoint lefJoint, SkeletonPoint rightJoint)
+    private static bool JointIsInside(SkeletonPoint hand, SkeletonPoint leftJoint, SkeletonPoint rightJoint)
     {
-      return hand.X - lefJoint.X > -0.2f && hand.X - rightJoint.X < 0.2f && hand.Y > lefJoint.Y - 0.2f && hand.Y < rightJoint.Y + 0.2f;
+      return hand.X - leftJoint.X > -0.2f && hand.X - rightJoint.X < 0.2f && hand.Y > leftJoint.Y - 0.2f && hand.Y < rightJoint.Y + 0.2f;
     }
 
     /// <summary>
     /// Returns None when the hand is outside the box or not fully tracked. Otherwise the state
     /// depends on how far the hand sits in front of the nearer joint.
     /// </summary>
-    private static HandInteractionState GetHandInteractionState(SkeletonPoint hand, SkeletonPoint lefJoint, SkeletonPoint rightJoint, Joint joint)
+    private static HandInteractionState GetHandInteractionState(SkeletonPoint hand, SkeletonPoint leftJoint, SkeletonPoint rightJoint, Joint joint)
     {
       // A smaller Z is nearer the camera, so every depth band is measured from whichever shoulder
       // is closer.
-      var middleJoint = lefJoint.Z < rightJoint.Z ? lefJoint : rightJoint;
+      var nearerJoint = leftJoint.Z < rightJoint.Z ? leftJoint : rightJoint;
 
       var result = HandInteractionState.None;
-      if (!JointIsInside(hand, lefJoint, rightJoint) || joint.TrackingState != JointTrackingState.Tracked)
+      if (!JointIsInside(hand, leftJoint, rightJoint) || joint.TrackingState != JointTrackingState.Tracked)
       {
         return result;
       }
 
       // With the nearer shoulder at Z 2.0, a hand at 1.8 is Hover, 1.5 is AlmostInContact and 1.4
       // is InContact. A hand behind 2.0 stays None.
-      if (hand.Z >= middleJoint.Z - 0.35f && hand.Z <= middleJoint.Z)
+      if (hand.Z >= nearerJoint.Z - 0.35f && hand.Z <= nearerJoint.Z)
       {
         result = HandInteractionState.Hover;
       }
 
-      if (hand.Z >= middleJoint.Z - 0.55f && hand.Z < middleJoint.Z - 0.35f)
+      if (hand.Z >= nearerJoint.Z - 0.55f && hand.Z < nearerJoint.Z - 0.35f)
       {
         result = HandInteractionState.AlmostInContact;
       }
 
       // The hand.Z > 0 check keeps a zero depth from counting as contact.
-      if (hand.Z > 0.0f && hand.Z < middleJoint.Z - 0.55f)
+      if (hand.Z > 0.0f && hand.Z < nearerJoint.Z - 0.55f)
       {
         result = HandInteractionState.InContact;
       }

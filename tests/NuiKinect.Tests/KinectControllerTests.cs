@@ -31,7 +31,7 @@ namespace NuiKinect.Tests
                 Assert.Same(near, controller.PrimarySkeleton);
                 Assert.Equal(2.0, controller.DistanceFromKinect, 3);
                 Assert.Equal(1.8, controller.LeftHandJoint.Position.Z, 3);
-                var hands = controller.GetHandsPostion();
+                var hands = controller.GetHandsPosition();
                 Assert.Equal(500, hands[0].X, 2);
                 Assert.Equal(400, hands[0].Y, 2);
                 Assert.Equal(750, hands[1].X, 2);
@@ -40,14 +40,14 @@ namespace NuiKinect.Tests
                 controller.DisplayAreaWidth = 2000;
                 Poses.Sensor.See(near);
                 Assert.Equal(2, notifications);
-                Assert.Equal(1500, controller.GetHandsPostion()[1].X, 2);
+                Assert.Equal(1500, controller.GetHandsPosition()[1].X, 2);
 
-                hands = controller.GetHandsPostion();
+                hands = controller.GetHandsPosition();
                 Poses.Sensor.See(notTracked);
                 Assert.Equal(2, notifications);
                 Assert.Same(near, controller.PrimarySkeleton);
                 Assert.Equal(2.0, controller.DistanceFromKinect, 3);
-                Assert.Equal(hands, controller.GetHandsPostion());
+                Assert.Equal(hands, controller.GetHandsPosition());
             }
             finally
             {
