@@ -1506,7 +1506,7 @@ namespace NuiKinect.ViewModels
             if (handRight.Y - head.Y > 0.15f)
             {
 
-                if ((counter = counter + 1) > 1000)
+                if (++counter > 1000)
                 {
                     counter = 0;
                     SwitchInteractionMode();
